@@ -413,6 +413,9 @@ public class CardMob : NetworkBehaviour
         }
         else if (statCard.Value == statuCard.rotateToAttack)
         {
+            // Les cartes posées par l'autre joueur arrivent par le réseau : le plateau se met à jour
+            manager.Board.UpdateBoardCardMob();
+
             // Attaque de la carte pour l'hôte
             if (IsHost)
             {
