@@ -101,6 +101,17 @@ public static class Game
 
     public static CardMob[] Cards() => GameObject.FindGameObjectsWithTag("CardMob").Select(c => c.GetComponent<CardMob>()).ToArray();
 
+    // Espace, count fois : une carte piochée à chaque fois
+    public static CardMob[] Draw(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            Input.Press(KeyCode.Space);
+            Application.Frames(10);
+        }
+        return Cards();
+    }
+
     // Un point de la table sur une case (0 à 4) d'un côté ; 5 est hors des cases
     public static Vector3 Slot(bool host, int slot) => host ? new Vector3(-4 + 2 * slot, 0, -2) : new Vector3(4 - 2 * slot, 0, 2);
 

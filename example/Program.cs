@@ -19,14 +19,9 @@ void Show(string step)
 
 Game.StartMatch(host, deck);
 Console.WriteLine($"--- match \"{UnityEngine.SceneManagement.SceneManager.GetActiveScene().name}\", {(Global.HostPlayer ? "hôte" : "client")}, deck de {Game.Manager.Deck.Cards.Length} {Game.Manager.Deck.Cards[0].name}");
-for (int i = 0; i < 3; i++)
-{
-    Input.Press(KeyCode.Space);
-    Application.Frames(10);
-}
+CardMob card = Game.Draw(3)[0];
 Show("trois cartes piochées (Espace)");
 
-CardMob card = Game.Cards()[0];
 card.MouseEnter();
 Application.Frames(30);
 Show("survol de la première carte");

@@ -12,16 +12,6 @@ public class JobTests
     // Chaque test a son dossier : MainDeck.txt s'écrit dans le dossier courant
     public JobTests() => Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory().FullName);
 
-    static CardMob[] Draw(int count)
-    {
-        for (int i = 0; i < count; i++)
-        {
-            Input.Press(KeyCode.Space);
-            Application.Frames(10);
-        }
-        return Game.Cards();
-    }
-
     [Fact]
     public void MenuShowsOnlyTheChosenPanel()
     {
@@ -62,7 +52,7 @@ public class JobTests
     public void SpaceDrawsCardsIntoTheHandRow()
     {
         Game.StartMatch(true, 2);
-        CardMob[] hand = Draw(2);
+        CardMob[] hand = Game.Draw(2);
         Assert.All(hand, c => Assert.Equal(new[] { "Skeleton", "3", "4", "0", "20" }, new[] { c.nameUI.text, c.costUI.text, c.attackUI.text, c.armorUI.text, c.healthUI.text }));
         Assert.All(hand, c => Assert.True(c.isHost.Value));
         Assert.True(hand[0].transform.position == new Vector3(-0.5f, 1.5f, -7.5f));
@@ -73,7 +63,7 @@ public class JobTests
     public void HoveredCardRisesAndGoesBack()
     {
         Game.StartMatch(true, 1);
-        CardMob card = Draw(1)[0];
+        CardMob card = Game.Draw(1)[0];
         Vector3 inHand = card.transform.position;
         card.MouseEnter();
         Application.Frames(30);
@@ -92,7 +82,7 @@ public class JobTests
     public void ClickShowsTheCardLargeAndTheNextClickSendsItBack()
     {
         Game.StartMatch(true, 1);
-        CardMob card = Draw(1)[0];
+        CardMob card = Game.Draw(1)[0];
         Vector3 inHand = card.transform.position;
         card.MouseEnter();
         card.PressMouse();
@@ -112,7 +102,7 @@ public class JobTests
     public void CardIsPlacedOnAFreeSlotOnly(bool host)
     {
         Game.StartMatch(host, 1);
-        CardMob[] hand = Draw(3);
+        CardMob[] hand = Game.Draw(3);
         Game.Drag(hand[0], Game.Slot(host, 2));
         Assert.Equal(statuCard.place, hand[0].statCard.Value);
         Assert.True(hand[0].transform.position == Game.Slot(host, 2) + new Vector3(0, 1, 0));
@@ -130,7 +120,7 @@ public class JobTests
     public void PlacedCardAttacksAnEnemyCardPlacedAfterIt(bool host)
     {
         Game.StartMatch(host, 1);
-        CardMob[] hand = Draw(2);
+        CardMob[] hand = Game.Draw(2);
         Game.Drag(hand[0], Game.Slot(host, 2));
         Game.OtherPlaces(Game.OtherDraws(), 2);
         Game.Drag(hand[0], Game.Slot(!host, 2));
@@ -147,7 +137,7 @@ public class JobTests
     public void LogLinesGoOnTopOfTheScreenConsole()
     {
         Game.StartMatch(true, 1);
-        CardMob card = Draw(1)[0];
+        CardMob card = Game.Draw(1)[0];
         Input.Press(KeyCode.Backspace);
         Application.Frames(1);
         Assert.StartsWith((card.transform.position.x - 2) + "\n", GUI.shown);
