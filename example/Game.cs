@@ -149,7 +149,7 @@ public static class Game
     public static void OtherPlaces(CardMob card, int slot)
     {
         card.setPositionBoardServerRPC(slot);
-        card.statCard.Value = statuCard.place;
+        card.statCard.Receive(statuCard.place);
         card.transform.position = Slot(!Global.HostPlayer, slot) + new Vector3(0, 1, 0);
     }
 }

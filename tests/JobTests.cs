@@ -57,6 +57,8 @@ public class JobTests
         Assert.All(hand, c => Assert.True(c.isHost.Value));
         Assert.True(hand[0].transform.position == new Vector3(-0.5f, 1.5f, -7.5f));
         Assert.True(hand[1].transform.position == new Vector3(0.5f, 1.51f, -7.5f));
+        // Une carte de l'autre joueur démarre aussi ici, sans en être le propriétaire
+        Assert.Same(Game.Manager, Game.OtherDraws().manager);
     }
 
     [Fact]

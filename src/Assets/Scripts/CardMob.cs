@@ -77,7 +77,8 @@ public class CardMob : NetworkBehaviour
 
         shouldMove = false;
 
-        statCard.Value = statuCard.idleHand;
+        if (IsOwner)
+            statCard.Value = statuCard.idleHand;
         lastPositionCard = transform.position;
         lastRotationCard = transform.rotation;
 
