@@ -62,6 +62,16 @@ public class JobTests
     }
 
     [Fact]
+    public void ClientCardArrivingAfterTheHandLayoutJoinsTheHandRow()
+    {
+        Game.StartMatch(false, 1);
+        // La carte piochée par le client arrive du serveur après le rangement de la main qui suit la pioche
+        Game.Manager.Deck.InstantiateCardServer(false, 1);
+        Application.Frames(10);
+        Assert.True(Game.Cards()[0].transform.position == new Vector3(0, 1.5f, 7.5f));
+    }
+
+    [Fact]
     public void HoveredCardRisesAndGoesBack()
     {
         Game.StartMatch(true, 1);

@@ -83,6 +83,10 @@ public class CardMob : NetworkBehaviour
         lastRotationCard = transform.rotation;
 
         manager = GameObject.Find("Manager").GetComponent<Manager>();
+
+        // La carte du joueur arrivée du serveur, sa main se range
+        if (IsOwner)
+            StartCoroutine(manager.Deck.ActuHand());
     }
 
     // Gère les déplacements avec la souris de la carte
