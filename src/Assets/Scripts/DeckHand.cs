@@ -63,7 +63,7 @@ public class DeckHand : NetworkBehaviour
         GameObject[] AllCard = GameObject.FindGameObjectsWithTag("CardMob");
         foreach (GameObject C in AllCard)
         {
-            CardMob CScript = C.gameObject.GetComponent<CardMob>();
+            CardMob CScript = C.GetComponent<CardMob>();
 
             if (CScript.statCard.Value == statuCard.idleHand)
             {
@@ -77,25 +77,25 @@ public class DeckHand : NetworkBehaviour
         if (IsHost)
         {
             float positionCardX = 0.5f + CardInHandHost.Count * -0.5f;
-            float positionCardZ = 1.5f;
+            float positionCardY = 1.5f;
             foreach (Transform C in CardInHandHost)
             {
-                C.position = new Vector3(positionCardX, positionCardZ, -7.5f);
+                C.position = new Vector3(positionCardX, positionCardY, -7.5f);
                 C.gameObject.GetComponent<CardMob>().lastPositionCard = C.position;
                 positionCardX = positionCardX + 1;
-                positionCardZ = positionCardZ + 0.01f;
+                positionCardY = positionCardY + 0.01f;
             }
         }
         else
         {
             float positionCardX = -0.5f + (CardInHandClient.Count) * 0.5f;
-            float positionCardZ = 1.5f;
+            float positionCardY = 1.5f;
             foreach (Transform C in CardInHandClient)
             {
-                C.position = new Vector3(positionCardX, positionCardZ, 7.5f);
+                C.position = new Vector3(positionCardX, positionCardY, 7.5f);
                 C.gameObject.GetComponent<CardMob>().lastPositionCard = C.position;
                 positionCardX = positionCardX - 1;
-                positionCardZ = positionCardZ + 0.01f;
+                positionCardY = positionCardY + 0.01f;
             }
         }
     }
