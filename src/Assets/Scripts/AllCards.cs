@@ -8,6 +8,6 @@ public class AllCards : MonoBehaviour
     // Start is called on the frame when a script is enabled just before any of the Update methods is called the first time.
     void Start()
     {
-        DontDestroyOnLoad(this); ;
+        DontDestroyOnLoad(this);
     }
 }
