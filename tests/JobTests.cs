@@ -1,4 +1,4 @@
-// Un test par job de jobs.md, par les scènes de l'exemple, ses frames et ses entrées, puis les branches de chaque côté.
+// Un test par tâche du jeu, par les scènes de l'exemple, ses frames et ses entrées, puis les branches de chaque côté.
 using System.IO;
 using System.Linq;
 using UnityEngine;
